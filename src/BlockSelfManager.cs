@@ -43,14 +43,11 @@ public class BlockSelfManager : MonoBehaviour {
 					{
 						partSys.enableEmission = false;
 					}
-                	// Only the renderer goes first so the trail particles can fade; the object
-                	// itself is destroyed once no particles remain.
-                	Destroy(gameObject.renderer);
+                	// Only the renderer is hidden so the trail particles can fade; the hidden-block
+                	// branch below hands the object to ParticleSelfDestruct, which destroys it once
+                	// no particles remain.
+                	renderer.enabled = false;
 					removed = true;
-				}
-				else if(partSys == null || partSys.particleCount == 0)
-				{
-					Destroy(gameObject);
 				}
 			}		
 		}

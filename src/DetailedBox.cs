@@ -42,7 +42,7 @@ public class DetailedBox : MonoBehaviour {
 				}
 				else
 				{
-					visualName.text = songName.Substring(startingChar, (songName.Length -1) - startingChar);
+					visualName.text = songName.Substring(startingChar, 10);
 				}
 				timer = 0;
 			}

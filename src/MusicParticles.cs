@@ -12,8 +12,7 @@ public class MusicParticles : MonoBehaviour
 	{
 		if(referenceCollector != null)
 		{
-			// AvarageMedium is summed twice and AvarageHigh not at all.
-			avaragedDb = (referenceCollector.AvarageBass+referenceCollector.AvarageMedium+referenceCollector.AvarageMedium)/3*velocityMultiplier;
+			avaragedDb = (referenceCollector.AvarageBass+referenceCollector.AvarageMedium+referenceCollector.AvarageHigh)/3*velocityMultiplier;
 			
 
 			particleSystem.startSpeed = nullVelocity + avaragedDb;
