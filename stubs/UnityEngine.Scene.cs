@@ -2,6 +2,7 @@
 // materials, text, lines and particles. Nothing is drawn; the player loop's `look` prints what shows.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using StandIn;
 
 namespace UnityEngine
@@ -11,7 +12,7 @@ namespace UnityEngine
 	{
 		public float orthographicSize = 5;
 
-		public static Camera main { get { return Player.Live<Camera>().Find(c => true); } }
+		public static Camera main { get { return Player.Live<Camera>().FirstOrDefault(); } }
 
 		float HalfWidth { get { return orthographicSize * Screen.width / Screen.height; } }
 
@@ -96,7 +97,7 @@ namespace UnityEngine
 		public Material material
 		{
 			get { return ownMaterial ?? (ownMaterial = new Material()); }
-			set { ownMaterial = value; }
+			set { ownMaterial = value == null ? null : new Material(value); }
 		}
 
 		// A text grows with its length, character size and font size; anything else is its scale.

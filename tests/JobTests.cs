@@ -49,7 +49,7 @@ public class JobTests : GameTest
 		Assert.Contains("box \"Settings\"", overlay);
 		Assert.DoesNotContain("object MusicMode", overlay);
 		Run("press Vibration: OFF", "press Difficulty: Normal", "press Difficulty: Hard", "press Difficulty: Impossible");
-		Assert.Contains("button \"Vibration: ON\"\nlabel", "" + Run("look").Replace("button \"Difficulty: Easy\"", "label"));
+		Assert.Contains("button \"Vibration: ON\"\nbutton \"Difficulty: Easy\"", Run("look"));
 		Assert.Contains("object MusicMode", Run("press Save", "look"));
 
 		Launch();
@@ -114,6 +114,12 @@ public class JobTests : GameTest
 		Assert.Equal(40, ((Vector2)Field(Songs, "scrollPosition")).y);
 		Run("key Escape", "wait 0.5");
 		Assert.Equal(1, Manager.currentScreen);
+
+		Run("tap Song", "tap PlayButton", "wait 0.5");
+		Assert.Equal(2, Manager.currentScreen);
+		Run("wait 0.6", "tap PlayButton", "wait 0.5");
+		Assert.Equal(500, Global.LastHighscore);
+		Assert.Equal(3, Manager.currentScreen);
 	}
 
 	[Fact]
@@ -169,7 +175,7 @@ public class JobTests : GameTest
 		PlayerPrefs.SetInt("Difficulty", 3);
 		OpenSong("MusicMode", "Loud");
 		Run("tap PlayButton", "wait 5");
-		Assert.NotEmpty(Blocks());
+		Assert.True(Blocks()[0].transform.localScale.x > 0.9f);
 		MusicDataCollector bands = Game.musicLizer;
 		float speed = 20 + 20 * ((bands.AvarageBass / 2 + bands.AvarageMedium * 1.55f + bands.AvarageHigh * 3.5f) / 3 * 100);
 		Assert.Equal(speed, (float)Field(Game, "currentBlockVelocity"), 3);
@@ -262,7 +268,9 @@ public class JobTests : GameTest
 		{
 			Run("wait 0.05");
 		}
+		Global.LastHighscore = 1;
 		string great = Run(Key(low), "look");
+		Assert.Contains("text \"NEW HIGHSCORE\"", great);
 		Assert.Contains("achievement YOUR_ACHIEVEMENT_ID_09 progress 100", great);
 		Assert.Contains("text \"Great!\"", great);
 		PlayToEnd(true);
