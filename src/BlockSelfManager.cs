@@ -16,7 +16,7 @@ public class BlockSelfManager : MonoBehaviour {
 
 	void FixedUpdate ()
 	{
-		// A hidden renderer means the block was hit; a paused manager freezes its particles;
+		// A hidden renderer means the block was hit or missed; a paused manager freezes its particles;
 		// otherwise it falls and may be missed.
 		if (!gameManager.isPaused && renderer.enabled)
 		{
@@ -43,9 +43,8 @@ public class BlockSelfManager : MonoBehaviour {
 					{
 						partSys.enableEmission = false;
 					}
-                	// Only the renderer is hidden so the trail particles can fade; the hidden-block
-                	// branch below hands the object to ParticleSelfDestruct, which destroys it once
-                	// no particles remain.
+                	// Only the renderer is hidden so the trail particles can fade; the object
+                	// itself is destroyed once no particles remain.
                 	renderer.enabled = false;
 					removed = true;
 				}
@@ -58,8 +57,8 @@ public class BlockSelfManager : MonoBehaviour {
 		else if (!renderer.enabled)
 		{
 			partSys.Stop();
-			// Hit blocks hand cleanup to ParticleSelfDestruct and drop this script so the miss
-			// check cannot run on them.
+			// Hit and missed blocks hand cleanup to ParticleSelfDestruct and drop this script so
+			// the miss check cannot run on them.
 			gameObject.AddComponent<ParticleSelfDestruct>();
 			Destroy(this);
 		}
