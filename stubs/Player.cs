@@ -299,9 +299,10 @@ namespace StandIn
 
 		static void Look()
 		{
+			Camera camera = Camera.main;
 			foreach (GameObject obj in scene.ToArray().Where(o => o.activeInHierarchy))
 			{
-				Vector3 point = Camera.main.WorldToScreenPoint(obj.transform.position);
+				Vector3 point = camera.WorldToScreenPoint(obj.transform.position);
 				TextMesh text = obj.GetComponent<TextMesh>();
 				GUIText label = obj.GetComponent<GUIText>();
 				if (text != null)
