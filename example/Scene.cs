@@ -102,7 +102,7 @@ public static class Scene
 		return manager;
 	}
 
-	// A mode choice on the main menu: text with a collider, tag Selectable.
+	// A mode choice on the main menu: clear text that the menu fades in, with a collider, tag Selectable.
 	static void ModeText(string name, string text, float y, GameObject menu, Font font)
 	{
 		GameObject item = new GameObject(name);
@@ -112,6 +112,7 @@ public static class Scene
 		item.AddComponent<MeshRenderer>().material = font.material;
 		TextMesh mesh = item.AddComponent<TextMesh>();
 		mesh.text = text;
+		mesh.color = new Color(1, 1, 1, 0);
 		mesh.font = font;
 		mesh.fontSize = 48;
 		mesh.characterSize = 0.1f;

@@ -314,9 +314,16 @@ namespace StandIn
 					Vector3 place = obj.transform.position;
 					Print(Format("text \"{0}\" at ({1:0},{2:0}) alpha {3:0.00}", label.text, place.x * Screen.width, place.y * Screen.height, label.color.a));
 				}
+				Renderer renderer = obj.renderer;
+				Texture texture = renderer == null ? null : renderer.material.mainTexture;
+				string art = texture == null ? "" : " texture " + texture.name;
 				if (obj.collider != null)
 				{
-					Print(Format("object {0} at ({1:0},{2:0})", obj.name, point.x, point.y));
+					Print(Format("object {0} at ({1:0},{2:0}){3}", obj.name, point.x, point.y, art));
+				}
+				else if (text == null && renderer != null && renderer.enabled)
+				{
+					Print(Format("shape {0} at ({1:0},{2:0}){3}", obj.name, point.x, point.y, art));
 				}
 			}
 			drawn.ForEach(Print);

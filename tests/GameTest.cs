@@ -41,7 +41,7 @@ public abstract class GameTest : IDisposable
 	protected GameManager Game { get { return Manager.menuComponents[3].GetComponent<GameManager>(); } }
 	protected SongScreen Songs { get { return Manager.menuComponents[2].GetComponent<SongScreen>(); } }
 
-	// A new start of the app: the game's starting values, then the example's scene and its first frame.
+	// A new start of the app: the game's starting values, then the example's scene, run until the menu has faded in.
 	protected void Launch()
 	{
 		Player.Reset();
@@ -56,7 +56,7 @@ public abstract class GameTest : IDisposable
 		Global.isVibrationOn = false;
 		Global.Difficulty = 1;
 		Manager = Scene.Build();
-		Run("wait 0.1");
+		Run("wait 0.5");
 	}
 
 	// Runs the commands and returns what they printed.
