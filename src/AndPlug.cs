@@ -17,7 +17,7 @@ public static class AndPlug
 	}
 	#endif
 
-	#if UNITY_ANDROID || UNITY_STANDALONE
+	#if UNITY_ANDROID
 	public static string GetDefaultMusicDir()
 	{
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -36,6 +36,14 @@ public static class AndPlug
 		{
 			return "/sdcard/";
 		}
+	}
+	#elif UNITY_STANDALONE
+	// A desktop build has no Android side to ask: it opens the user's music folder, or the home
+	// folder where there is none.
+	public static string GetDefaultMusicDir()
+	{
+		string path = System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyMusic);
+		return path != string.Empty ? path : System.Environment.GetFolderPath(System.Environment.SpecialFolder.UserProfile);
 	}
 	#endif
 }

@@ -133,7 +133,7 @@ public class GameManager : MenuObject {
 		timeText.fontSize = 25;
 		timeText.characterSize  = 0.12f;
 		
-		pauseButton = Instantiate(BackPrefab, new Vector3(-upPos.x - 0.0175f, upPos.y - 0.0175f, -9.5f),new Quaternion(0,0,0,0)) as GameObject;
+		pauseButton = Instantiate(BackPrefab, new Vector3(-upPos.x - 0.0175f, upPos.y - 0.0175f, -9.5f),Quaternion.identity) as GameObject;
 		pauseButton.transform.localScale = new Vector3(0.05f,0.05f,0.05f);
 		pauseButton.transform.parent = this.transform;
 		pauseButton.name = "pauseButton";
@@ -350,11 +350,12 @@ public class GameManager : MenuObject {
 	
 		MoveBlocks();
 		
-		if((int)displayedScore != Global.currentScore && scoreText != null)
+		if(Mathf.RoundToInt(displayedScore) != Global.currentScore && scoreText != null)
 		{
-			// Moves the shown score 15% of the remaining gap each frame for a count-up effect.
+			// Moves the shown score 15% of the remaining gap each frame for a count-up effect. The gap
+			// shrinks without ever closing, so the shown value is rounded.
 			displayedScore += ((Global.currentScore - displayedScore)/100) * 15;
-			scoreText.text = (int)displayedScore + "P";
+			scoreText.text = Mathf.RoundToInt(displayedScore) + "P";
 		}
 
 		if(remoteSource.isPlaying)
@@ -458,7 +459,7 @@ public class GameManager : MenuObject {
 	{
 		
 
-		GameObject block = Instantiate(blockPrefab, new Vector3(spawns[index].x, spawns[index].y + blockPrefab.transform.localScale.y,spawns[index].z), new Quaternion(0,0,0,0)) as GameObject;
+		GameObject block = Instantiate(blockPrefab, new Vector3(spawns[index].x, spawns[index].y + blockPrefab.transform.localScale.y,spawns[index].z), Quaternion.identity) as GameObject;
 		
 		BlockSelfManager selfManager = block.AddComponent<BlockSelfManager>();
 		selfManager.gameManager = this;
@@ -635,7 +636,7 @@ public class GameManager : MenuObject {
 				TextManager.SpawnTextOnPosition("-" + valueToadd, objectPressed.transform.position, (timeForSpawns * 1.5f), new Color(1,0,0,0.5f), 60, 0.006f, FontToUse, TextAnchor.MiddleCenter);
 			}
 
-			Instantiate(BlockExplosionPrefab, objectPressed.transform.position, new Quaternion(0,0,0,0));
+			Instantiate(BlockExplosionPrefab, objectPressed.transform.position, Quaternion.identity);
 			ComputeCombos();
 			
 

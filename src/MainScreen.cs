@@ -72,14 +72,18 @@ public class MainScreen : MenuObject
 		
 		this.FadeIn ();
 
+		// A screen popped back to starts again, so the buttons of its last start go first.
+		Destroy (SettingsButtonInstance);
+		Destroy (PlayGamesButtonInstance);
+
 		// Parented to this menu so the fade, hide and show loops over children also cover it.
-		SettingsButtonInstance = Instantiate (SettingsButton, Vector3.zero, new Quaternion (0, 0, 0, 0)) as GameObject;
+		SettingsButtonInstance = Instantiate (SettingsButton, Vector3.zero, Quaternion.identity) as GameObject;
 		SettingsButtonInstance.transform.parent = this.transform;
 		SettingsButtonInstance.transform.position = new Vector3 (position1.x - this.SettingsButtonInstance.transform.localScale.x / 2, -position1.y + this.SettingsButtonInstance.transform.localScale.y / 2, 0);
 		SettingsButtonInstance.tag = "Selectable";
 		SettingsButtonInstance.name = "Settings";
 
-		PlayGamesButtonInstance = Instantiate (PlayGamesButton, Vector3.zero, new Quaternion (0, 0, 0, 0)) as GameObject;
+		PlayGamesButtonInstance = Instantiate (PlayGamesButton, Vector3.zero, Quaternion.identity) as GameObject;
 		PlayGamesButtonInstance.transform.parent = this.transform;
 		PlayGamesButtonInstance.transform.position = new Vector3 (position1.x - this.SettingsButtonInstance.transform.localScale.x - PlayGamesButtonInstance.transform.localScale.x / 2, -position1.y + PlayGamesButtonInstance.transform.localScale.y / 2, 0);
 		PlayGamesButtonInstance.tag = "Selectable";

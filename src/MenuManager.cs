@@ -9,6 +9,7 @@ public class MenuManager : MonoBehaviour
 	public List<GameObject> menuComponents;
 	private Stack screenStack;
 	public int currentScreen;
+	private bool isChangingScreen = false;
 	
 	// Use this for initialization
 	void Start ()
@@ -59,13 +60,14 @@ public class MenuManager : MonoBehaviour
 			GoogleMobileAdsPlugin.HideBannerView();
 		}
 		
-		if(index >= 0 && index < menuComponents.Count && currentScreen != index)
+		if(index >= 0 && index < menuComponents.Count && currentScreen != index && !isChangingScreen)
 		{
 			(menuComponents[currentScreen].GetComponent(typeof(MenuObject)) as MenuObject).Ended();
 			// A jump drops the push history, so PopScreen cannot return to screens from before it.
 			screenStack.Clear();
 			// The new screen starts only after the old one has deactivated itself at the end of
-			// its fade-out.
+			// its fade-out; until then further changes are ignored.
+			isChangingScreen = true;
 			StartCoroutine(WaitForPreviousScreenToClose(index));
 		}
 	}
@@ -134,6 +136,7 @@ public class MenuManager : MonoBehaviour
 			yield return 0;
 		}
 		currentScreen = index;
+		isChangingScreen = false;
 		StartScreen();
 	}
 	

@@ -10,7 +10,7 @@ public class MusicBox : MonoBehaviour
 	{
 		// Only paths[0] is loaded, as a local file URL. The clip may not be decoded yet, so Update
 		// starts playback once it is ready.
-		if(paths != null)
+		if(paths != null && paths.Length > 0)
 		{
 			WWW www = new WWW("file://" + paths[0]);
 			AudioClip audio = www.audioClip;
@@ -24,7 +24,7 @@ public class MusicBox : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		if(!this.audio.isPlaying && this.audio.clip.isReadyToPlay)
+		if(!this.audio.isPlaying && this.audio.clip != null && this.audio.clip.isReadyToPlay)
 		{
 			this.audio.Play();
 		}

@@ -79,9 +79,9 @@ public class MusicDataCollector : MonoBehaviour
 		float sumaMedium = 0;
 		float sumaHigh = 0;
     		
-		// Bin width uses integer division. At 44100 Hz and 256 bins it is 172 Hz. Bass is then
-		// bins 0–1, mid 2–13 and high 14–55, and the loop stops at bin 56 (9632 Hz).
-		float hz = frequency / spectrum.Length;
+		// The bins share 0 Hz to half the sample rate. At 44100 Hz and 256 bins each is 86 Hz wide:
+		// bass is bins 0–3, mid 4–27 and high 28–111, and the loop stops at bin 112 (9647 Hz).
+		float hz = frequency / 2f / spectrum.Length;
 		for (int i = 0; i < spectrum.Length; i++) 
 		{
 			float freq = i * hz;

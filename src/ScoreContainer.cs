@@ -30,7 +30,7 @@ public class ScoreContainer
 	public void InsertScore(Score score)
 	{
 		// Only on 20 spaces on the score table
-		if(Scores.Count < 20 || score.POINTS > Scores[Scores.Count - 1].POINTS)
+		if(Scores.Count < 20 || score.POINTS > Scores[Scores.Count - 1].POINTS || (score.POINTS == Scores[Scores.Count - 1].POINTS && score.PERCENT > Scores[Scores.Count - 1].PERCENT))
 		{
 			Scores.Add(score);
 

@@ -230,10 +230,14 @@ public class SongScreen : MenuObject
 			GUI.Box (rect, "Score", boxStyle);
             
 			GUILayout.BeginArea (new Rect(rect.x, rect.y + (boxStyle.fontSize + 2), rect.width, rect.height - (boxStyle.fontSize + 2)));
-			// Mathf.Lerp clamps t to 1. t grows by deltaTime/5 on each OnGUI call, and the count
-			// ends when the truncated value equals the score.
-			AnimatedScore = Mathf.Lerp(0, Global.currentScore, AnimationTime);
-			AnimationTime += Time.deltaTime/5f;
+			// Mathf.Lerp clamps t to 1. t grows by deltaTime/5 on each repaint, the frame's last GUI
+			// pass, so the layout pass of a frame always takes the same branch as its repaint; the
+			// count ends when the truncated value equals the score.
+			if(Event.current.type == EventType.Repaint)
+			{
+				AnimatedScore = Mathf.Lerp(0, Global.currentScore, AnimationTime);
+				AnimationTime += Time.deltaTime/5f;
+			}
 			fontStyle.fontSize = (int)(160f * ratio);
 			GUILayout.Label((int)AnimatedScore + "", fontStyle, GUILayout.Width(rect.width), GUILayout.Height(rect.height));
 		}

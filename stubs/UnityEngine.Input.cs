@@ -110,6 +110,15 @@ namespace UnityEngine
 	{
 	}
 
+	public enum EventType { Repaint }
+
+	// OnGUI runs once a frame here, as the frame's repaint.
+	public sealed class Event
+	{
+		public static Event current = new Event();
+		public EventType type { get { return EventType.Repaint; } }
+	}
+
 	public static class GUI
 	{
 		public static GUISkin skin = new GUISkin();

@@ -352,6 +352,8 @@ namespace UnityEngine
 			this.z = z;
 			this.w = w;
 		}
+
+		public static Quaternion identity { get { return new Quaternion(0, 0, 0, 1); } }
 	}
 
 	public struct Color
@@ -395,6 +397,7 @@ namespace UnityEngine
 		public static int Abs(int i) { return Math.Abs(i); }
 		public static float Sin(float f) { return (float)Math.Sin(f); }
 		public static float Cos(float f) { return (float)Math.Cos(f); }
+		public static int RoundToInt(float f) { return (int)Math.Round(f); }
 
 		// t is clamped to 0..1, so t >= 1 gives b exactly.
 		public static float Lerp(float a, float b, float t)

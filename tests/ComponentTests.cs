@@ -22,7 +22,7 @@ public class ComponentTests : GameTest
 	}
 
 	[Fact]
-	public void PopScreenReturnsToTheCoveredScreen()
+	public void PopScreenReturnsToTheCoveredScreenWhichCanStillBeLeft()
 	{
 		Launch();
 		Manager.PushScreen(1);
@@ -32,6 +32,9 @@ public class ComponentTests : GameTest
 		Assert.Equal(0, Manager.currentScreen);
 		Assert.False(Manager.menuComponents[1].activeSelf);
 		Assert.Contains("object MusicMode", Run("look"));
+		Manager.SetCurrentScreen(1);
+		Run("wait 1");
+		Assert.Equal(1, Manager.currentScreen);
 	}
 
 	[Fact]
@@ -79,10 +82,12 @@ public class ComponentTests : GameTest
 		Assert.Equal("ABCDEFGHIJ", box.visualName.text);
 	}
 
+	// Bands 0 bass (to 300 Hz), 1 medium (to 2400 Hz), 2 high.
 	[Theory]
-	[InlineData(100, true)]
-	[InlineData(3000, false)]
-	public void MusicBoxPlaysItsSongIntoTheBandAverages(double hertz, bool bassIsLouder)
+	[InlineData(100, 0, 2)]
+	[InlineData(2000, 1, 2)]
+	[InlineData(3000, 2, 0)]
+	public void MusicBoxPlaysItsSongIntoTheBandAverages(double hertz, int louderBand, int quieterBand)
 	{
 		GameObject box = new GameObject("Box");
 		AudioSource source = box.AddComponent<AudioSource>();
@@ -92,7 +97,8 @@ public class ComponentTests : GameTest
 		Run("wait 0.5");
 
 		Assert.True(source.isPlaying);
-		float louder = bassIsLouder ? bands.AvarageBass : bands.AvarageHigh, quieter = bassIsLouder ? bands.AvarageHigh : bands.AvarageBass;
+		float[] averages = { bands.AvarageBass, bands.AvarageMedium, bands.AvarageHigh };
+		float louder = averages[louderBand], quieter = averages[quieterBand];
 		Assert.True(louder > 0.02f && louder > 5 * quieter, louder + " against " + quieter);
 		music.enabled = false;
 		Run("wait 0.6");

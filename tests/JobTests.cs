@@ -31,14 +31,17 @@ public class JobTests : GameTest
 	[Fact]
 	public void ChoosingAModeOpensTheSongSelection()
 	{
-		Tone("Song.wav", 100, 1);
+		Tone("Song.wav", 100, 3);
 		Launch();
-		Run("tap MusicMode");
+		Run("tap MusicMode", "wait 0.1", "tap MusicMode");
 		Assert.Equal(1, Global.ModeModifier);
 		string screen = Run("wait 0.6", "look");
 		Assert.DoesNotContain("Music Mode", screen);
 		Assert.Contains("object Song", screen);
 		Assert.Equal(1, Manager.currentScreen);
+
+		Run("tap Song", "wait 1.2", "tap PlayButton", "wait 0.5");
+		Assert.Equal(3, Manager.currentScreen);
 	}
 
 	[Fact]
@@ -160,6 +163,8 @@ public class JobTests : GameTest
 		Assert.EndsWith("vibrate\n", Printed);
 		Run("wait 1.2");
 		Assert.True(missed == null);
+		string shown = Run("wait 1", "look");
+		Assert.Contains("text \"" + Global.currentScore + "P\"", shown);
 		Assert.DoesNotContain(Player.scene, o => o.name == "BlockExplosion(Clone)");
 
 		PlayToEnd(false);
