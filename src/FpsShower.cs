@@ -8,7 +8,7 @@ public class FpsShower : MonoBehaviour {
 
 	void Start ()
 	{
-		textLayer = GetComponent ("GUIText") as GUIText;
+		textLayer = GetComponent<GUIText> ();
 		currentCounter = 0;
 		frames = 0;
 		textLayer.text = "0fps";

@@ -62,7 +62,7 @@ public class MenuManager : MonoBehaviour
 		
 		if(index >= 0 && index < menuComponents.Count && currentScreen != index && !isChangingScreen)
 		{
-			(menuComponents[currentScreen].GetComponent(typeof(MenuObject)) as MenuObject).Ended();
+			menuComponents[currentScreen].GetComponent<MenuObject>().Ended();
 			// A jump drops the push history, so PopScreen cannot return to screens from before it.
 			screenStack.Clear();
 			// The new screen starts only after the old one has deactivated itself at the end of
@@ -76,7 +76,7 @@ public class MenuManager : MonoBehaviour
 	{
 		if(index >= 0 && index < menuComponents.Count)
 		{
-			(menuComponents [currentScreen].GetComponent (typeof(MenuObject)) as MenuObject).Paused ();
+			menuComponents [currentScreen].GetComponent<MenuObject> ().Paused ();
 			// The covering screen's index is saved, and PopScreen restores it.
 			screenStack.Push(currentScreen);
 			currentScreen = index;
@@ -88,7 +88,7 @@ public class MenuManager : MonoBehaviour
 	{
 		if(screenStack.Count > 0)
 		{
-			(menuComponents [currentScreen].GetComponent (typeof(MenuObject)) as MenuObject).Ended ();
+			menuComponents [currentScreen].GetComponent<MenuObject> ().Ended ();
 			currentScreen = (int)screenStack.Pop();
 			StartScreen();
 		}

@@ -149,11 +149,6 @@ namespace UnityEngine
 			return components.Find(c => !c.destroyed && type.IsInstanceOfType(c));
 		}
 
-		public Component GetComponent(string type)
-		{
-			return components.Find(c => !c.destroyed && c.GetType().Name == type);
-		}
-
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
@@ -200,16 +195,6 @@ namespace UnityEngine
 		public T GetComponent<T>() where T : Component
 		{
 			return gameObject.GetComponent<T>();
-		}
-
-		public Component GetComponent(Type type)
-		{
-			return gameObject.GetComponent(type);
-		}
-
-		public Component GetComponent(string type)
-		{
-			return gameObject.GetComponent(type);
 		}
 
 		// A field-by-field copy for Instantiate; components holding their own state renew it.
