@@ -82,7 +82,7 @@ public class GameManager : MenuObject {
 		for (int i = 0; i < spawns.Length; i++)
 		{
 			// Each lane spawns at the center of its third of the screen width: 1/6, 3/6 and 5/6.
-			float sizeperspawn = 1f / ((float)spawns.Length);
+			float sizeperspawn = 1f / spawns.Length;
 			float control = sizeperspawn * (i + 0.5f);
 			spawns[i] = Camera.main.ScreenToWorldPoint( new Vector3(Screen.width * control, Screen.height, Mathf.Abs(Camera.main.transform.position.z - transform.position.z)));
 		}
@@ -192,7 +192,7 @@ public class GameManager : MenuObject {
 		// With no blocks spawned, Percentage keeps the 0 set in Started.
 		if(TotalSpawned > 0)
 		{
-			Global.Percentage = (float)Math.Round((((float)TotalGot/(float)TotalSpawned) * 100), 2);
+			Global.Percentage = (float)Math.Round((((float)TotalGot/TotalSpawned) * 100), 2);
 		}
 
 		isHighScore = false;
@@ -340,7 +340,7 @@ public class GameManager : MenuObject {
 		currentBlockVelocity = BlockStartSpeed + ((BlockStartSpeed) * (((musicLizer.AvarageBass / 2) + (musicLizer.AvarageMedium * 1.55f) + (musicLizer.AvarageHigh * 3.5f)) / 3 * Difficulty));
 		// Averages the old interval with one inversely proportional to the speed ratio, then adds
 		// a bass-scaled slice of half a block height.
-		timeForSpawns = ((1 / (currentBlockVelocity / BlockStartSpeed)) + timeForSpawns ) / 2 + ((float)musicLizer.AvarageBass * (blockPrefab.transform.localScale.y / 2));
+		timeForSpawns = ((1 / (currentBlockVelocity / BlockStartSpeed)) + timeForSpawns ) / 2 + (musicLizer.AvarageBass * (blockPrefab.transform.localScale.y / 2));
 	}
 	
 	void CommonUpdate()
@@ -515,7 +515,7 @@ public class GameManager : MenuObject {
 				{
 					for(int i = 0; i < spawns.Length; i++)
 					{
-						if(t.position.x < Screen.width * ((1f / (float)spawns.Length) * (i+1)) && t.position.x >= Screen.width * ((1f / (float)spawns.Length) * (i)))
+						if(t.position.x < Screen.width * ((1f / spawns.Length) * (i+1)) && t.position.x >= Screen.width * ((1f / spawns.Length) * (i)))
 						{
 							BlockPressed(i);
 						}
@@ -554,7 +554,7 @@ public class GameManager : MenuObject {
 			{
 				for(int i = 0; i < spawns.Length; i++)
 				{
-					if(Input.mousePosition.x < Screen.width * ((1f / (float)spawns.Length) * (i+1)) && Input.mousePosition.x >= Screen.width * ((1f / (float)spawns.Length) * (i)))
+					if(Input.mousePosition.x < Screen.width * ((1f / spawns.Length) * (i+1)) && Input.mousePosition.x >= Screen.width * ((1f / spawns.Length) * (i)))
 					{
 						BlockPressed(i);
 					}

@@ -218,11 +218,11 @@ public class SongScreen : MenuObject
 		// percentage rows once the count has finished.
 		if((int)AnimatedScore != Global.currentScore)
 		{
-			rect = new Rect(Screen.width * 0.01f, (float)(Screen.height/2 - ((int)(160f * ratio) + (int)(52f * ratio))/2), Screen.width * 0.98f, (float)((int)(160f * ratio) + (int)(52f * ratio)));
+			rect = new Rect(Screen.width * 0.01f, Screen.height/2 - ((int)(160f * ratio) + (int)(52f * ratio))/2, Screen.width * 0.98f, (int)(160f * ratio) + (int)(52f * ratio));
 		}
 		else
 		{
-			rect = new Rect(Screen.width * 0.01f, (float)(Screen.height/2 - ((int)(288f * ratio) + (int)(52f * ratio))/2), Screen.width * 0.98f, (float)((int)(288f * ratio) + (int)(52f * ratio)));
+			rect = new Rect(Screen.width * 0.01f, Screen.height/2 - ((int)(288f * ratio) + (int)(52f * ratio))/2, Screen.width * 0.98f, (int)(288f * ratio) + (int)(52f * ratio));
 		}
         
 		if((int)AnimatedScore != Global.currentScore)

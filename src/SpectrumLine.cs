@@ -71,12 +71,12 @@ public class SpectrumLine : MonoBehaviour {
 			{
 				// Height gain grows from 5 at the edges to 25 at the centre; with 64 samples, i =
 				// 31 gives 5 + 20 * 1.
-				float potencialization = ((float)i / (float)((referenceCollector.samples-1)/2));
+				float potencialization = ((float)i / ((referenceCollector.samples-1)/2));
 				line.SetPosition(i-1, new Vector3(startingX - (length / (referenceCollector.samples - 2) * (i-1)), referenceCollector.SPECTRUM[i] * (5 + 20*potencialization)));
 			}
 			else
 			{
-				float potencialization = (float)(referenceCollector.samples-1 - i) / (float)((referenceCollector.samples-1)/2);
+				float potencialization = (float)(referenceCollector.samples-1 - i) / ((referenceCollector.samples-1)/2);
 				// Uses i rather than i-1 here, so the mirrored half is shifted one step to the
 				// left.
 				line.SetPosition(i-1, new Vector3(startingX - (length / (referenceCollector.samples - 2) * (i)), referenceCollector.SPECTRUM[referenceCollector.samples-1-i] * (5 + 20*potencialization)));
