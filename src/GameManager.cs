@@ -72,9 +72,9 @@ public class GameManager : MenuObject {
 
 		// Screen point x=0 at full height gives the top edge; its y mirrored is the height below
 		// which blocks count as missed.
-		Vector3 upperRightScreen = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height,Mathf.Abs( transform.position.z - Camera.main.transform.position.z)));
+		Vector3 upperLeftScreen = Camera.main.ScreenToWorldPoint(new Vector3(0, Screen.height,Mathf.Abs( transform.position.z - Camera.main.transform.position.z)));
 
-		float pixelSpace = Mathf.Abs(upperRightScreen.y * 2);
+		float pixelSpace = Mathf.Abs(upperLeftScreen.y * 2);
 		// World units per hundredth of the visible height; block speeds are given in those
 		// hundredths.
 		pixelIntensity = pixelSpace / 100;
@@ -83,11 +83,11 @@ public class GameManager : MenuObject {
 		{
 			// Each lane spawns at the center of its third of the screen width: 1/6, 3/6 and 5/6.
 			float sizeperspawn = 1f / spawns.Length;
-			float control = sizeperspawn * (i + 0.5f);
-			spawns[i] = Camera.main.ScreenToWorldPoint( new Vector3(Screen.width * control, Screen.height, Mathf.Abs(Camera.main.transform.position.z - transform.position.z)));
+			float laneCenter = sizeperspawn * (i + 0.5f);
+			spawns[i] = Camera.main.ScreenToWorldPoint( new Vector3(Screen.width * laneCenter, Screen.height, Mathf.Abs(Camera.main.transform.position.z - transform.position.z)));
 		}
 
-		DestroyY = -upperRightScreen.y;
+		DestroyY = -upperLeftScreen.y;
 	}
 
 	public override void Started()

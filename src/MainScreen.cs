@@ -14,13 +14,13 @@ public class MainScreen : MenuObject
 	{
 		if (PlayGamesButtonInstance != null && SettingsButtonInstance != null) {
 			// Depth is the distance from camera to this menu, so the top-right screen corner maps
-			// onto the menu's plane. Placing at -position1.y mirrors it to the bottom-right corner
-			// when the camera is centred on y=0.
-			Vector3 position1 = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, Mathf.Abs (this.transform.position.z - Camera.main.transform.position.z)));
-			SettingsButtonInstance.transform.position = new Vector3 (position1.x - this.SettingsButtonInstance.transform.localScale.x / 2, -position1.y + this.SettingsButtonInstance.transform.localScale.y / 2, 0);
+			// onto the menu's plane. Placing at -topRightCorner.y mirrors it to the bottom-right
+			// corner when the camera is centred on y=0.
+			Vector3 topRightCorner = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, Mathf.Abs (this.transform.position.z - Camera.main.transform.position.z)));
+			SettingsButtonInstance.transform.position = new Vector3 (topRightCorner.x - this.SettingsButtonInstance.transform.localScale.x / 2, -topRightCorner.y + this.SettingsButtonInstance.transform.localScale.y / 2, 0);
 			// Sits just left of the settings button: offset by the full settings width plus half
 			// its own width.
-			PlayGamesButtonInstance.transform.position = new Vector3 (position1.x - this.SettingsButtonInstance.transform.localScale.x - this.PlayGamesButtonInstance.transform.localScale.x / 2, -position1.y + this.PlayGamesButtonInstance.transform.localScale.y / 2, 0);
+			PlayGamesButtonInstance.transform.position = new Vector3 (topRightCorner.x - this.SettingsButtonInstance.transform.localScale.x - this.PlayGamesButtonInstance.transform.localScale.x / 2, -topRightCorner.y + this.PlayGamesButtonInstance.transform.localScale.y / 2, 0);
 		}
 
 		CheckState ();
@@ -65,10 +65,10 @@ public class MainScreen : MenuObject
 
 	public  override  void  Started ()
 	{
-		Vector3 position1 = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, Mathf.Abs (this.transform.position.z - Camera.main.transform.position.z)));
+		Vector3 topRightCorner = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, Mathf.Abs (this.transform.position.z - Camera.main.transform.position.z)));
 		// Anchors the menu at the screen's right edge in world x; children are then placed
 		// relative to this.
-		this.transform.position = new Vector3 (position1.x, 0, 0);
+		this.transform.position = new Vector3 (topRightCorner.x, 0, 0);
 		
 		this.FadeIn ();
 
@@ -79,13 +79,13 @@ public class MainScreen : MenuObject
 		// Parented to this menu so the fade, hide and show loops over children also cover it.
 		SettingsButtonInstance = Instantiate (SettingsButton, Vector3.zero, Quaternion.identity) as GameObject;
 		SettingsButtonInstance.transform.parent = this.transform;
-		SettingsButtonInstance.transform.position = new Vector3 (position1.x - this.SettingsButtonInstance.transform.localScale.x / 2, -position1.y + this.SettingsButtonInstance.transform.localScale.y / 2, 0);
+		SettingsButtonInstance.transform.position = new Vector3 (topRightCorner.x - this.SettingsButtonInstance.transform.localScale.x / 2, -topRightCorner.y + this.SettingsButtonInstance.transform.localScale.y / 2, 0);
 		SettingsButtonInstance.tag = "Selectable";
 		SettingsButtonInstance.name = "Settings";
 
 		PlayGamesButtonInstance = Instantiate (PlayGamesButton, Vector3.zero, Quaternion.identity) as GameObject;
 		PlayGamesButtonInstance.transform.parent = this.transform;
-		PlayGamesButtonInstance.transform.position = new Vector3 (position1.x - this.SettingsButtonInstance.transform.localScale.x - PlayGamesButtonInstance.transform.localScale.x / 2, -position1.y + PlayGamesButtonInstance.transform.localScale.y / 2, 0);
+		PlayGamesButtonInstance.transform.position = new Vector3 (topRightCorner.x - this.SettingsButtonInstance.transform.localScale.x - PlayGamesButtonInstance.transform.localScale.x / 2, -topRightCorner.y + PlayGamesButtonInstance.transform.localScale.y / 2, 0);
 		PlayGamesButtonInstance.tag = "Selectable";
 		PlayGamesButtonInstance.name = "PlayGames";
 

@@ -116,10 +116,10 @@ public class MenuManager : MonoBehaviour
 			menuComponents [currentScreen].SetActive (true);
 		}
 		
-		MenuObject temp = menuComponents [currentScreen].GetComponent<MenuObject> ();
+		MenuObject screen = menuComponents [currentScreen].GetComponent<MenuObject> ();
 		
-		if (temp != null) {
-			temp.Started ();
+		if (screen != null) {
+			screen.Started ();
 		} else {
 			Debug.LogError ("Not a MenuObject!");
 		}

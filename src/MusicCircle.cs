@@ -59,17 +59,14 @@ public class MusicCircle : MonoBehaviour {
 	}
 	
 	
-	Vector3 GetCirclePosition(ref float angle, float segment, float segments, float radius){
+	Vector3 GetCirclePosition(ref float angle, float height, float segments, float radius){
 		float x = Mathf.Sin(Mathf.Deg2Rad * angle) * radius;
-		float y;
 		float z = Mathf.Cos(Mathf.Deg2Rad * angle) * radius;
-		
-		y = segment;
 		
 		// Steps by 360/(samples - 3) so the last vertex lands back on 0 degrees and closes the
 		// ring; samples of 3 divides by zero.
 		angle += 360/segments;
 		
-		return new Vector3(x, y, z);
+		return new Vector3(x, height, z);
 	}
 }

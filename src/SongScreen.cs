@@ -75,10 +75,10 @@ public class SongScreen : MenuObject
 		// Each song, difficulty and mode has its own table. The key is the MD5 in lowercase hex
 		// without dashes, so bytes 0A-1B become "0a1b_...". "NOP" means nothing has been saved
 		// yet.
-		string t = PlayerPrefs.GetString(System.BitConverter.ToString(Global.CurrentSongMd5).Replace("-", string.Empty).ToLower() + "_" + Global.Difficulty + "_" + Global.ModeModifier, "NOP");
-		if(t != "NOP")
+		string savedScores = PlayerPrefs.GetString(System.BitConverter.ToString(Global.CurrentSongMd5).Replace("-", string.Empty).ToLower() + "_" + Global.Difficulty + "_" + Global.ModeModifier, "NOP");
+		if(savedScores != "NOP")
 		{
-			SongScores = ScoreContainer.LoadFromText(t);
+			SongScores = ScoreContainer.LoadFromText(savedScores);
 		}
 		else
 		{
@@ -462,9 +462,9 @@ public class SongScreen : MenuObject
 		for(int i = 0; i < this.transform.childCount; i++)
 		{
 			Transform child = this.transform.GetChild(i);
-			Color temp = child.gameObject.renderer.material.GetColor("_TintColor");
-			temp.a = 0f;
-			child.gameObject.renderer.material.SetColor("_TintColor", temp);
+			Color tint = child.gameObject.renderer.material.GetColor("_TintColor");
+			tint.a = 0f;
+			child.gameObject.renderer.material.SetColor("_TintColor", tint);
 		}
 	}
     
@@ -541,9 +541,9 @@ public class SongScreen : MenuObject
 			// save.
 			if(Name != string.Empty)
 			{
-				Color temp = PlayButton.renderer.material.GetColor("_TintColor");
-				temp.a = 1f;
-				PlayButton.renderer.material.SetColor("_TintColor", temp);
+				Color tint = PlayButton.renderer.material.GetColor("_TintColor");
+				tint.a = 1f;
+				PlayButton.renderer.material.SetColor("_TintColor", tint);
 			}
 			WaitingInput = false;
 			// Immersive mode is applied again after the keyboard closes.
