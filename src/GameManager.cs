@@ -296,7 +296,7 @@ public class GameManager : MenuObject {
 		if (currentTimer > timeForSpawns && remoteSource.time < remoteSource.clip.length - 7 )
 		{
 			currentTimer = 0;
-			SpawnBlock(randomSpawner.Next(3));
+			SpawnBlock(randomSpawner.Next(spawns.Length));
 		}
 		else
 		{
@@ -328,7 +328,7 @@ public class GameManager : MenuObject {
 			// Blocks spawn only when some band is loud enough, so quiet passages stay empty.
 			if(musicLizer.AvarageBass >= 0.04 || musicLizer.AvarageHigh >= 0.015 || musicLizer.AvarageMedium >= 0.02)
 			{
-				SpawnBlock(randomSpawner.Next(3));
+				SpawnBlock(randomSpawner.Next(spawns.Length));
 			}
 		}
 		else

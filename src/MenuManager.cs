@@ -15,8 +15,8 @@ public class MenuManager : MonoBehaviour
 	void Start ()
 	{
 		AndPlug.SetImmersiveMode();
-		// -1 is SleepTimeout.NeverSleep, so the display never dims while the game is open.
-		Screen.sleepTimeout = -1;
+		// The display never dims while the game is open.
+		Screen.sleepTimeout = SleepTimeout.NeverSleep;
 		Settings.Load();
 		PlayGamesPlatform.Activate();
 		
