@@ -59,10 +59,6 @@ public class MainScreen : MenuObject
 		return 0;
 	}
 	
-	public MainScreen ()
-	{
-	}
-
 	public  override  void  Started ()
 	{
 		Vector3 topRightCorner = Camera.main.ScreenToWorldPoint (new Vector3 (Screen.width, Screen.height, Mathf.Abs (this.transform.position.z - Camera.main.transform.position.z)));
